@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The toggle shows vibration as off when checked, so the saved value is stored inverted.
+/// </summary>
+public class SettingVibration : MonoBehaviour
+{
+    Toggle toggle;
+
+    // Use this for initialization
+    void Start()
+    {
+        // Hidden on devices without haptics support, but kept in the editor for testing.
+        if (!iOSHapticFeedback.Instance.IsSupported() && !Application.isEditor)
+        {
+            gameObject.SetActive(false);
+            return;
+        }
+
+        toggle = GetComponent<Toggle>();
+        toggle.isOn = !GameManager.Instance.SaveManager.GetSettingVibration();
+        toggle.onValueChanged.AddListener(ToggleVibration);
+    }
+
+    void ToggleVibration(bool arg0)
+    {
+        var saveManager = GameManager.Instance.SaveManager;
+        // A checked toggle means vibration is disabled.
+        var enabled = !arg0;
+        saveManager.SetSettingVibration(enabled);
+        GameManager.Instance.Vibration.UpdateSetting(enabled);
+    }
+}
