@@ -73,7 +73,7 @@ public class CustomizationScreen : MonoBehaviour
         FlyFreeCoins.Prepare(10);
         AnimatedCoins.Prepare(AddCoinsValue, FlyFreeCoins);
         GameManager.Instance.Coins.AddCoins(AddCoinsValue);
-        FlyFreeCoins.Animate();
+        FlyFreeCoins.Animate(null);
 
         UpdateBuyButton();
     }

@@ -21,6 +21,8 @@ public class DisableAdsButton : MonoBehaviour
 
     private void HandleDisableAds(Product arg0)
     {
+        GameManager.Instance.SaveManager.SetDisabledAds();
+        GameGlobal.Instance.SetAdsDisabled();
         gameObject.SetActive(false);
     }
 }

@@ -72,6 +72,7 @@ public class NicknamesGenerator : MonoBehaviour
             return GetRandom();
         }
 
+        used.Add(name);
         return name;
     }
 
