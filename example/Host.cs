@@ -12,25 +12,30 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
+using Object = UnityEngine.Object;
+using UIToggle = UnityEngine.UI.Toggle;
 
 namespace Example
 {
+    /// <summary>
+    /// One command a call. Every command returns what it prints ("" for nothing); all but show and wait run one
+    /// frame after acting. NAME is an object's name or the end of its path ("LevelUpPopup/ContinueButton"),
+    /// optionally "#k" for the k-th match; only objects active in hierarchy are found.
+    /// </summary>
     public static class Host
     {
         public const string Help = "commands: show | tap NAME | type NAME TEXT | toggle NAME | stick NAME X Y | release NAME | "
-            + "drag NAME DX | swipe PAGE | hit N | smash N | wait SECONDS | quit   (NAME: object name or end of its path)";
+            + "drag NAME DX | swipe PAGE | hit N | smash N | wait SECONDS | quit   (NAME: an object's name or the end of its path)";
 
         static bool registered;
         static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
-        public static string DefaultPrefsPath
+        /// <summary>The progress file outside the checkout (its directory is created).</summary>
+        public static string DefaultPrefsPath()
         {
-            get
-            {
-                string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "arena-game");
-                Directory.CreateDirectory(dir);
-                return Path.Combine(dir, "PlayerPrefs.txt");
-            }
+            string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "arena-game");
+            Directory.CreateDirectory(dir);
+            return Path.Combine(dir, "PlayerPrefs.txt");
         }
 
         /// <summary>Resets the engine, loads the scene and runs frames until it (or Main, from Loader) has started.</summary>
@@ -41,53 +46,46 @@ namespace Example
                 throw new ArgumentException("unknown platform " + platform + "; one of: " + string.Join(", ", Enum.GetNames(typeof(RuntimePlatform))));
             PlayerLoop.Reset();
             Application.platform = p;
-            PlayerPrefs.FilePath = prefsPath ?? DefaultPrefsPath;
+            PlayerPrefs.FilePath = prefsPath ?? DefaultPrefsPath();
             UnityEngine.Random.InitState(seed);
             if (!registered) { Scenes.RegisterAll(); registered = true; }
             SceneManager.LoadScene(scene);
             string target = scene == "Loader" ? "Main" : scene;
+            PlayerLoop.Frame(); // the deferred load happens at the end of this frame
             for (int i = 0; i < 30 && SceneManager.GetActiveScene().name != target; i++) PlayerLoop.Frame();
             PlayerLoop.Frame(); // the loaded scene's Starts
         }
 
-        /// <summary>Runs one command line and returns what it prints (empty for nothing). Commands other than show/wait/quit run one frame.</summary>
+        /// <summary>Runs one command line and returns what it prints.</summary>
         public static string Execute(string line)
         {
             line = (line ?? "").Trim();
             if (line.Length == 0) return "";
             string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-            string cmd = w[0].ToLowerInvariant();
+            Func<int, string> arg = i => i < w.Length ? w[i] : throw new FormatException("missing argument (help lists the commands)");
             try
             {
-                switch (cmd)
+                switch (w[0].ToLowerInvariant())
                 {
                     case "show": return Show();
                     case "quit": return "";
                     case "help": return Help;
-                    case "wait": Need(w, 2); return Wait(Num(w[1]));
-                    case "tap": Need(w, 2); return Tap(w[1]);
-                    case "toggle": Need(w, 2); return Toggle(w[1]);
-                    case "release": Need(w, 2); return Release(w[1]);
+                    case "wait": return Wait(Num(arg(1)));
+                    case "tap": return Tap(arg(1));
+                    case "toggle": return Toggle(arg(1));
+                    case "release": return Release(arg(1));
                     case "type":
-                        {
-                            Need(w, 2);
-                            int at = line.IndexOf(w[1], w[0].Length, StringComparison.Ordinal) + w[1].Length;
-                            return Type(w[1], at < line.Length ? line.Substring(at + 1) : "");
-                        }
-                    case "stick": Need(w, 4); return Stick(w[1], Num(w[2]), Num(w[3]));
-                    case "drag": Need(w, 3); return Drag(w[1], Num(w[2]));
-                    case "swipe": Need(w, 2); return Swipe((int)Num(w[1]));
-                    case "hit": Need(w, 2); return Hit((int)Num(w[1]));
-                    case "smash": Need(w, 2); return Smash((int)Num(w[1]));
+                        int at = line.IndexOf(arg(1), w[0].Length, StringComparison.Ordinal) + w[1].Length;
+                        return Type(w[1], at < line.Length ? line.Substring(at + 1) : "");
+                    case "stick": return Stick(arg(1), Num(arg(2)), Num(arg(3)));
+                    case "drag": return Drag(arg(1), Num(arg(2)));
+                    case "swipe": return Swipe((int)Num(arg(1)));
+                    case "hit": return Hit((int)Num(arg(1)));
+                    case "smash": return Smash((int)Num(arg(1)));
                     default: return "unknown command '" + w[0] + "' (help lists them)";
                 }
             }
             catch (FormatException e) { return e.Message; }
-        }
-
-        static void Need(string[] w, int n)
-        {
-            if (w.Length < n) throw new FormatException("missing argument; " + Help);
         }
 
         static float Num(string s)
@@ -99,110 +97,97 @@ namespace Example
 
         static string F(float f) { return f.ToString("0.##", Inv); }
 
-        static string Done(string message) { PlayerLoop.Frame(); return message; }
-
         // ---- finding objects ----
 
+        // The scene's roots, then DontDestroyOnLoad roots (active root objects that are not the scene's).
         static IEnumerable<GameObject> Roots()
         {
             var roots = SceneManager.GetActiveScene().GetRootGameObjects();
-            foreach (var r in roots) yield return r;
-            // DontDestroyOnLoad roots: active objects whose root is not one of the scene's.
             var seen = new HashSet<GameObject>(roots);
-            foreach (var t in UnityEngine.Object.FindObjectsOfType<Transform>())
-                if (t.parent == null && seen.Add(t.gameObject)) yield return t.gameObject;
+            return roots.Concat(Object.FindObjectsOfType<Transform>().Where(t => t.parent == null && seen.Add(t.gameObject)).Select(t => t.gameObject));
         }
 
         static IEnumerable<GameObject> Walk(GameObject go)
         {
             if (go == null || !go.activeInHierarchy) yield break;
             yield return go;
-            var t = go.transform;
-            for (int i = 0; i < t.childCount; i++)
-                foreach (var g in Walk(t.GetChild(i).gameObject)) yield return g;
+            for (int i = 0; i < go.transform.childCount; i++)
+                foreach (var g in Walk(go.transform.GetChild(i).gameObject)) yield return g;
         }
-
-        static IEnumerable<GameObject> Active() { return Roots().SelectMany(Walk); }
 
         static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
-        /// <summary>The first active object (depth-first over the scene roots) whose name or path end is NAME, or null.</summary>
+        /// <summary>The first active object (depth-first over the roots) named NAME or whose path ends with it, or null.</summary>
         public static GameObject Find(string name)
         {
-            foreach (var go in Active())
+            int k, hash = name.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out k)) name = name.Substring(0, hash);
+            else k = 1;
+            foreach (var go in Roots().SelectMany(Walk))
             {
-                if (go.name == name) return go;
-                if (name.Contains("/"))
-                {
-                    string p = PathOf(go.transform);
-                    if (p == name || p.EndsWith("/" + name, StringComparison.Ordinal)) return go;
-                }
+                string p = go.name == name || !name.Contains("/") ? null : PathOf(go.transform);
+                if ((go.name == name || p == name || (p != null && p.EndsWith("/" + name, StringComparison.Ordinal))) && --k == 0) return go;
             }
             return null;
         }
 
-        static string NoActive(string name) { return "no active " + name; }
-
         // ---- show ----
 
-        /// <summary>The active UI as text, plus the fighters and props during a match.</summary>
+        static bool InMatch(GameManager gm)
+        {
+            return gm != null && (gm.State == GameManager.GameState.Prepare || gm.State == GameManager.GameState.Gameplay
+                                  || gm.State == GameManager.GameState.Revive);
+        }
+
+        /// <summary>The active UI as text; in a match also the fighters and the props (numbered for hit/smash).</summary>
         public static string Show()
         {
             var sb = new StringBuilder();
-            var gm = UnityEngine.Object.FindObjectOfType<GameManager>();
+            var gm = Object.FindObjectOfType<GameManager>();
             sb.Append("== ").Append(SceneManager.GetActiveScene().name);
             if (gm != null) sb.Append(" (").Append(gm.State).Append(')');
             sb.Append(" t=").Append(F(Time.time)).Append('\n');
-            bool match = gm != null && (gm.State == GameManager.GameState.Prepare || gm.State == GameManager.GameState.Gameplay
-                                        || gm.State == GameManager.GameState.Revive);
             // In a match the fighters are listed below, so their name tags and bars are left out of the tree.
-            var consumed = new HashSet<GameObject>();
-            if (match) foreach (var p in Fighters()) if (p != null) consumed.UnionWith(Walk(p.gameObject));
-            foreach (var r in Roots()) ShowTree(sb, r, "", 0, consumed);
-            if (match)
+            var skip = new HashSet<GameObject>();
+            if (InMatch(gm)) foreach (var p in Fighters()) if (p != null) skip.UnionWith(Walk(p.gameObject));
+            foreach (var r in Roots()) ShowTree(sb, r, "", 0, skip);
+            if (InMatch(gm))
             {
                 var players = Fighters();
                 for (int i = 0; i < players.Count; i++)
                 {
                     var p = players[i];
                     if (p == null) continue;
-                    var oc = p.OrbsCollector;
+                    // The name component is destroyed on knock-out; its nickname field stays readable.
                     sb.Append("fighter ").Append(i + 1).Append(": ").Append(!ReferenceEquals(p.Name, null) ? p.Name.Nickname : p.name)
                       .Append(" L").Append(p.CurrentLevel);
-                    if (oc != null) sb.Append(" orbs ").Append(oc.CurrentOrbsValue).Append('/').Append(oc.TargetOrbsValue);
-                    if (p.IsKnockedOut) sb.Append(" OUT");
-                    sb.Append('\n');
+                    if (p.OrbsCollector != null) sb.Append(" orbs ").Append(p.OrbsCollector.CurrentOrbsValue).Append('/').Append(p.OrbsCollector.TargetOrbsValue);
+                    sb.Append(p.IsKnockedOut ? " OUT\n" : "\n");
                 }
                 var props = Props();
                 if (props.Count > 0)
-                {
-                    sb.Append("props:");
-                    for (int i = 0; i < props.Count; i++)
+                    sb.Append("props: ").Append(string.Join(", ", props.Select((d, i) =>
                     {
-                        var c = props[i].GetComponent<Collider>();
-                        sb.Append(' ').Append(i + 1).Append(' ').Append(props[i].name);
-                        if (c != null && c.isTrigger) sb.Append(" (smashed)");
-                        if (i < props.Count - 1) sb.Append(',');
-                    }
-                    sb.Append('\n');
-                }
+                        var c = d.GetComponent<Collider>();
+                        return (i + 1) + " " + d.name + (c != null && c.isTrigger ? " (smashed)" : "");
+                    }))).Append('\n');
             }
             return sb.ToString().TrimEnd('\n');
         }
 
-        static void ShowTree(StringBuilder sb, GameObject go, string path, int depth, HashSet<GameObject> consumed)
+        // Objects with something to show, each as its path from the nearest shown ancestor, indented under it.
+        static void ShowTree(StringBuilder sb, GameObject go, string path, int depth, HashSet<GameObject> skip)
         {
             if (go == null || !go.activeInHierarchy) return;
             path = path.Length == 0 ? go.name : path + "/" + go.name;
-            string content = consumed.Contains(go) ? null : Describe(go, consumed);
+            string content = skip.Contains(go) ? null : Describe(go, skip);
             if (content != null)
             {
                 sb.Append(' ', depth * 2).Append(path).Append(' ').Append(content).Append('\n');
                 path = "";
                 depth++;
             }
-            var t = go.transform;
-            for (int i = 0; i < t.childCount; i++) ShowTree(sb, t.GetChild(i).gameObject, path, depth, consumed);
+            for (int i = 0; i < go.transform.childCount; i++) ShowTree(sb, go.transform.GetChild(i).gameObject, path, depth, skip);
         }
 
         static string TextOf(GameObject go)
@@ -213,33 +198,26 @@ namespace Example
             return tmp != null ? tmp.text : null;
         }
 
-        // What an object shows, or null for a plain container. Labels of buttons/toggles and the texts inside
-        // input fields are folded into their owner's line.
-        static string Describe(GameObject go, HashSet<GameObject> consumed)
+        // What an object shows, or null for a plain container. The labels of a button or toggle and the texts
+        // inside an input field are folded into their owner's line.
+        static string Describe(GameObject go, HashSet<GameObject> skip)
         {
             var parts = new List<string>();
             var input = go.GetComponent<InputField>();
             var button = go.GetComponent<Button>();
-            var toggle = go.GetComponent<UnityEngine.UI.Toggle>();
+            var toggle = go.GetComponent<UIToggle>();
+            string text = input != null ? null : TextOf(go);
             if (input != null) parts.Add("input \"" + input.text + "\"");
-            else
-            {
-                string text = TextOf(go);
-                if (text != null) parts.Add("\"" + text + "\"");
-            }
+            if (!string.IsNullOrEmpty(text)) parts.Add("\"" + text + "\"");
             if (button != null || toggle != null || input != null)
-            {
-                var labels = new List<string>();
                 foreach (var child in Walk(go).Skip(1))
                 {
-                    if (child.GetComponent<Button>() != null || child.GetComponent<UnityEngine.UI.Toggle>() != null || child.GetComponent<InputField>() != null) continue;
+                    if (child.GetComponent<Button>() != null || child.GetComponent<UIToggle>() != null || child.GetComponent<InputField>() != null) continue;
                     string label = TextOf(child);
                     if (label == null) continue;
-                    consumed.Add(child);
-                    if (input == null && label.Length > 0) labels.Add("\"" + label + "\"");
+                    skip.Add(child);
+                    if (input == null && label.Length > 0) parts.Add("\"" + label + "\"");
                 }
-                parts.AddRange(labels);
-            }
             if (button != null) parts.Add(button.interactable ? "[button]" : "[button, not interactable]");
             if (toggle != null) parts.Add(toggle.isOn ? "[on]" : "[off]");
             var image = go.GetComponent<Image>();
@@ -248,6 +226,12 @@ namespace Example
             if (progress != null && progress.Bar != null) parts.Add("bar " + F(progress.Bar.localScale.x));
             var orbsBar = go.GetComponent<OrbsBar>();
             if (orbsBar != null && orbsBar.ScaleBar != null) parts.Add("bar " + F(orbsBar.ScaleBar.transform.localScale.x));
+            var scroll = go.GetComponent<HorizontalScrollSnap>();
+            if (scroll != null) parts.Add("page " + scroll.CurrentPage + " of " + scroll.ChildCount);
+            var parent = go.transform.parent;
+            var snap = parent != null ? parent.GetComponentInParent<HorizontalScrollSnap>() : null;
+            if (snap != null && snap.ContentTransform == parent)
+                for (int i = 0; i < parent.childCount; i++) if (parent.GetChild(i) == go.transform) parts.Add("(page " + i + ")");
             var stick = go.GetComponent<Joystick>();
             if (stick != null) parts.Add("stick (" + F(stick.Horizontal) + ", " + F(stick.Vertical) + ")");
             if (go.GetComponent<Player3DExample>() != null || go.GetComponent<Player2DExample>() != null)
@@ -260,108 +244,102 @@ namespace Example
 
         // ---- UI input ----
 
-        public static string Tap(string name)
+        // Finds NAME and its T (on it or, with children, below it); act returns a message or null to run one frame.
+        static string On<T>(string name, string what, Func<T, string> act, bool children = false) where T : class
         {
             var go = Find(name);
-            if (go == null) return NoActive(name);
-            var b = go.GetComponent<Button>();
-            if (b == null) return name + " is not a button";
-            if (!b.interactable) return name + " is not interactable";
-            b.onClick.Invoke();
-            return Done("");
+            if (go == null) return "no active " + name;
+            T c = children ? go.GetComponentInChildren<T>() : go.GetComponent<T>();
+            if (c == null) return name + " has no " + what;
+            string message = act(c);
+            if (message == null) PlayerLoop.Frame();
+            return message ?? "";
+        }
+
+        static PointerEventData Pointer(Vector2 position, Vector2 delta)
+        {
+            return new PointerEventData(EventSystem.current) { position = position, delta = delta };
+        }
+
+        public static string Tap(string name)
+        {
+            return On<Button>(name, "button", b =>
+            {
+                if (!b.interactable) return name + " is not interactable";
+                b.onClick.Invoke();
+                return null;
+            });
         }
 
         public static string Type(string name, string text)
         {
-            var go = Find(name);
-            if (go == null) return NoActive(name);
-            var f = go.GetComponent<InputField>();
-            if (f == null) return name + " is not an input field";
-            f.text = text;
-            return Done("");
+            return On<InputField>(name, "input field", f => { f.text = text; return null; });
         }
 
         public static string Toggle(string name)
         {
-            var go = Find(name);
-            if (go == null) return NoActive(name);
-            var t = go.GetComponent<UnityEngine.UI.Toggle>();
-            if (t == null) return name + " is not a toggle";
-            t.isOn = !t.isOn;
-            return Done(name + (t.isOn ? " on" : " off"));
+            return On<UIToggle>(name, "toggle", t => { t.isOn = !t.isOn; return null; });
         }
 
-        static Joystick JoystickOn(string name, out string error)
-        {
-            var go = Find(name);
-            error = go == null ? NoActive(name) : null;
-            if (go == null) return null;
-            var j = go.GetComponentInChildren<Joystick>();
-            if (j == null) error = name + " has no joystick";
-            return j;
-        }
-
-        /// <summary>Presses the joystick at its center and drags to center + (x, y) * radius.</summary>
+        /// <summary>Presses the joystick at its background's center and drags to center + (x, y) * radius (half its width).</summary>
         public static string Stick(string name, float x, float y)
         {
-            string error;
-            var j = JoystickOn(name, out error);
-            if (j == null) return error;
-            Vector2 center = RectTransformUtility.WorldToScreenPoint(null, j.background.position);
-            float radius = j.background.sizeDelta.x / 2f;
-            var down = new PointerEventData(EventSystem.current) { position = center };
-            j.OnPointerDown(down);
-            var drag = new PointerEventData(EventSystem.current) { position = center + new Vector2(x, y) * radius, delta = new Vector2(x, y) * radius };
-            j.OnDrag(drag);
-            return Done("");
+            return On<Joystick>(name, "joystick", j =>
+            {
+                Vector2 center = RectTransformUtility.WorldToScreenPoint(null, j.background.position);
+                Vector2 offset = new Vector2(x, y) * (j.background.sizeDelta.x / 2f);
+                j.OnPointerDown(Pointer(center, Vector2.zero));
+                j.OnDrag(Pointer(center + offset, offset));
+                return null;
+            }, true);
         }
 
         public static string Release(string name)
         {
-            string error;
-            var j = JoystickOn(name, out error);
-            if (j == null) return error;
-            j.OnPointerUp(new PointerEventData(EventSystem.current) { position = RectTransformUtility.WorldToScreenPoint(null, j.background.position) });
-            return Done("");
+            return On<Joystick>(name, "joystick", j =>
+            {
+                j.OnPointerUp(Pointer(RectTransformUtility.WorldToScreenPoint(null, j.background.position), Vector2.zero));
+                return null;
+            }, true);
         }
 
         public static string Drag(string name, float dx)
         {
-            var go = Find(name);
-            if (go == null) return NoActive(name);
-            var handler = go.GetComponentsInChildren<MonoBehaviour>().OfType<IDragHandler>().FirstOrDefault();
-            if (handler == null) return name + " has no drag handler";
-            handler.OnDrag(new PointerEventData(EventSystem.current) { delta = new Vector2(dx, 0f) });
-            return Done("");
+            return On<IDragHandler>(name, "drag handler", h => { h.OnDrag(Pointer(Vector2.zero, new Vector2(dx, 0f))); return null; }, true);
         }
 
+        /// <summary>The active HorizontalScrollSnap goes to that page (from 0).</summary>
         public static string Swipe(int page)
         {
-            var scroll = UnityEngine.Object.FindObjectOfType<HorizontalScrollSnap>();
-            if (scroll == null) return NoActive("HorizontalScrollSnap");
+            var scroll = Object.FindObjectOfType<HorizontalScrollSnap>();
+            if (scroll == null) return "no active HorizontalScrollSnap";
             scroll.GoToScreen(page);
-            return Done("");
+            PlayerLoop.Frame();
+            return "";
         }
 
         // ---- physics input ----
 
         static List<Player> Fighters()
         {
-            var gm = UnityEngine.Object.FindObjectOfType<GameManager>();
+            var gm = Object.FindObjectOfType<GameManager>();
             return gm != null && gm.Players != null ? gm.Players : new List<Player>();
         }
 
-        static List<DestructibleEnvironment> Props()
+        static List<DestructibleEnvironment> Props() { return Object.FindObjectsOfType<DestructibleEnvironment>().ToList(); }
+
+        static Player Me()
         {
-            return UnityEngine.Object.FindObjectsOfType<DestructibleEnvironment>().ToList();
+            var gm = Object.FindObjectOfType<GameManager>();
+            return gm != null && gm.CurrentPlayer != null && gm.CurrentPlayer.Club != null ? gm.CurrentPlayer : null;
         }
 
-        static Rigidbody PlayerClub(out string error)
+        // Flattened, normalized direction between two points (fallback when they coincide).
+        static Vector3 Flat(Vector3 from, Vector3 to, Vector3 fallback)
         {
-            var gm = UnityEngine.Object.FindObjectOfType<GameManager>();
-            error = null;
-            if (gm == null || gm.CurrentPlayer == null || gm.CurrentPlayer.Club == null) error = "no player with a club";
-            return error == null ? gm.CurrentPlayer.Club : null;
+            Vector3 d = to - from;
+            d.y = 0f;
+            return d.sqrMagnitude > 1e-6f ? d.normalized : fallback;
         }
 
         static Collision Contact(Collider collider, Rigidbody body, Vector3 point, Vector3 direction)
@@ -377,38 +355,35 @@ namespace Example
         /// <summary>The player's club strikes fighter n (from 1): the contact goes to both sides and the impulse is applied.</summary>
         public static string Hit(int n)
         {
-            string error;
-            var club = PlayerClub(out error);
-            if (club == null) return error;
+            var me = Me();
+            if (me == null) return "no player with a club";
             var fighters = Fighters();
             if (n < 1 || n > fighters.Count || fighters[n - 1] == null || fighters[n - 1].Character == null) return "no fighter " + n;
+            var club = me.Club;
             var target = fighters[n - 1].Character;
-            var self = UnityEngine.Object.FindObjectOfType<GameManager>().CurrentPlayer.Character;
-            Vector3 from = self != null ? self.transform.position : club.transform.position;
-            Vector3 d = target.transform.position - from;
-            d.y = 0f;
-            Vector3 dir = d.sqrMagnitude > 1e-6f ? d.normalized : (self != null ? self.transform.forward : Vector3.forward);
+            var self = me.Character != null ? me.Character.transform : club.transform;
+            Vector3 dir = Flat(self.position, target.transform.position, self.forward);
             Vector3 point = target.transform.position;
             target.gameObject.SendMessage("OnCollisionEnter", Contact(club.GetComponent<Collider>(), club, point, dir));
             club.gameObject.SendMessage("OnCollisionEnter", Contact(target.GetComponent<Collider>(), target, point, -dir));
             target.AddForce(dir * 20f, ForceMode.Impulse);
-            return Done("");
+            PlayerLoop.Frame();
+            return "";
         }
 
-        /// <summary>The player's club strikes prop n (from 1, in the order `show` lists them).</summary>
+        /// <summary>The player's club strikes prop n (from 1, in the order show lists them).</summary>
         public static string Smash(int n)
         {
-            string error;
-            var club = PlayerClub(out error);
-            if (club == null) return error;
+            var me = Me();
+            if (me == null) return "no player with a club";
             var props = Props();
             if (n < 1 || n > props.Count) return "no prop " + n;
+            var club = me.Club;
             var prop = props[n - 1];
-            Vector3 d = prop.transform.position - club.transform.position;
-            d.y = 0f;
-            Vector3 dir = d.sqrMagnitude > 1e-6f ? d.normalized : Vector3.forward;
+            Vector3 dir = Flat(club.transform.position, prop.transform.position, Vector3.forward);
             prop.gameObject.SendMessage("OnCollisionEnter", Contact(club.GetComponent<Collider>(), club, prop.transform.position, dir));
-            return Done("");
+            PlayerLoop.Frame();
+            return "";
         }
 
         public static string Wait(float seconds)

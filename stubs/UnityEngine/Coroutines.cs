@@ -79,8 +79,10 @@ internal static class Coroutines
             if (!more)
             {
                 c.stack.Pop();
-                if (c.stack.Count == 0) c.done = true;
-                continue;
+                if (c.stack.Count > 0) continue;
+                c.done = true;
+                foreach (var x in all.ToArray()) if (!x.done && ReferenceEquals(x.wait, c)) Step(x);
+                return;
             }
             var y = top.Current;
             if (y is IEnumerator nested) { c.stack.Push(nested); continue; }

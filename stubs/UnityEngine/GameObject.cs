@@ -88,6 +88,7 @@ public sealed class GameObject : Object
 
     public T GetComponent<T>() { foreach (var c in comps) if (c is T x) return x; return default; }
     public Component GetComponent(Type type) { foreach (var c in comps) if (type.IsInstanceOfType(c)) return c; return null; }
+    public T[] GetComponents<T>() { var l = new List<T>(); foreach (var c in comps) if (c is T x) l.Add(x); return l.ToArray(); }
     // Without includeInactive, only objects active in the hierarchy are searched (GetComponent itself sees inactive ones).
     public T GetComponentInChildren<T>(bool includeInactive = false)
     {
