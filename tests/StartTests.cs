@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Example;
 using Xunit;
@@ -25,5 +26,15 @@ public class StartTests : GameTest
         Assert.True(Find("NewMapsMark").activeSelf);
         Assert.NotNull(Find("NextMapUnlock/Level5"));
         Assert.Null(Find("NextMapUnlock/Level30"));
+    }
+
+    [Fact]
+    public void NicknamesAreNotRepeatedUntilAllAreUsed()
+    {
+        Start();
+        var generator = Object.FindObjectOfType<NicknamesGenerator>();
+        var names = Game.Players.Select(p => p.Name.Nickname).ToList();
+        while (names.Count < 38) names.Add(generator.GetRandom());
+        Assert.Equal(names.Count, names.Distinct().Count());
     }
 }
