@@ -17,7 +17,6 @@ internal static class Engine
     internal static readonly List<Rigidbody> bodies = new List<Rigidbody>();
     internal static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
     internal static readonly List<Object> destroyQueue = new List<Object>();
-    internal static readonly List<(Object obj, double at)> timedDestroys = new List<(Object, double)>();
     internal static int building;
     internal static string pendingScene;
     const BindingFlags Decl = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -160,8 +159,6 @@ internal static class Engine
     }
     internal static void ProcessDestroys()
     {
-        for (int i = timedDestroys.Count - 1; i >= 0; i--)
-            if (timedDestroys[i].at <= Time.t + 1e-6) { destroyQueue.Add(timedDestroys[i].obj); timedDestroys.RemoveAt(i); }
         while (destroyQueue.Count > 0)
         {
             var arr = destroyQueue.ToArray();
@@ -197,7 +194,7 @@ internal static class Engine
     {
         foreach (var go in objects) { foreach (var c in go.comps) c.destroyed = true; go.destroyed = true; }
         objects.Clear(); behaviours.Clear(); bodies.Clear(); startQueue.Clear();
-        destroyQueue.Clear(); timedDestroys.Clear(); Coroutines.all.Clear();
+        destroyQueue.Clear(); Coroutines.all.Clear();
         pendingScene = null;
         building = 0;
         SceneManager.active = "";

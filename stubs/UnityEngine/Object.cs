@@ -32,11 +32,10 @@ public class Object
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Engine.Clone(original, parent, true, position, rotation);
 
     // Deferred: the object goes after the current phase (fixed step, Update + coroutines, or end of frame).
-    public static void Destroy(Object obj) => Destroy(obj, 0f);
-    public static void Destroy(Object obj, float t)
+    public static void Destroy(Object obj)
     {
         if (obj is null) return;
-        if (t > 0) Engine.timedDestroys.Add((obj, Time.t + t)); else Engine.destroyQueue.Add(obj);
+        Engine.destroyQueue.Add(obj);
     }
     public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 
