@@ -25,7 +25,7 @@ namespace Example
     public static class Host
     {
         public const string Help = "commands: show | tap NAME | type NAME TEXT | toggle NAME | stick NAME X Y | release NAME | "
-            + "drag NAME DX | swipe PAGE | hit N | smash N | wait SECONDS | quit   (NAME: an object's name or the end of its path)";
+            + "drag NAME DX | swipe PAGE | hit N [BY] | smash N | wait SECONDS | quit   (NAME: an object's name or the end of its path)";
 
         static bool registered;
         static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
@@ -80,7 +80,7 @@ namespace Example
                     case "stick": return Stick(arg(1), Num(arg(2)), Num(arg(3)));
                     case "drag": return Drag(arg(1), Num(arg(2)));
                     case "swipe": return Swipe((int)Num(arg(1)));
-                    case "hit": return Hit((int)Num(arg(1)));
+                    case "hit": return Hit((int)Num(arg(1)), w.Length > 2 ? (int)Num(w[2]) : 1);
                     case "smash": return Smash((int)Num(arg(1)));
                     default: return "unknown command '" + w[0] + "' (help lists them)";
                 }
@@ -352,16 +352,20 @@ namespace Example
             };
         }
 
-        /// <summary>The player's club strikes fighter n (from 1): the contact goes to both sides and the impulse is applied.</summary>
-        public static string Hit(int n)
+        /// <summary>Fighter by's club (the player's, fighter 1, by default) strikes fighter n (numbers from 1): the contact goes
+        /// to both sides and the impulse is applied. A fighter that is out neither strikes nor is struck.</summary>
+        public static string Hit(int n, int by = 1)
         {
-            var me = Me();
-            if (me == null) return "no player with a club";
             var fighters = Fighters();
-            if (n < 1 || n > fighters.Count || fighters[n - 1] == null || fighters[n - 1].Character == null) return "no fighter " + n;
-            var club = me.Club;
-            var target = fighters[n - 1].Character;
-            var self = me.Character != null ? me.Character.transform : club.transform;
+            Func<int, Player> get = i => i >= 1 && i <= fighters.Count && fighters[i - 1] != null && fighters[i - 1].Character != null ? fighters[i - 1] : null;
+            var striker = get(by);
+            var struck = get(n);
+            if (striker == null || striker.Club == null) return "no fighter " + by + " with a club";
+            if (struck == null) return "no fighter " + n;
+            if (striker.IsKnockedOut || struck.IsKnockedOut) return "fighter " + (striker.IsKnockedOut ? by : n) + " is out";
+            var club = striker.Club;
+            var target = struck.Character;
+            var self = striker.Character.transform;
             Vector3 dir = Flat(self.position, target.transform.position, self.forward);
             Vector3 point = target.transform.position;
             target.gameObject.SendMessage("OnCollisionEnter", Contact(club.GetComponent<Collider>(), club, point, dir));

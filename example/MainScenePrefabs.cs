@@ -56,6 +56,9 @@ namespace Example
 
             var ch = Go("Character", p.RotationParent, 0, 0.5f, 0);
             p.Character = ch.Add<Rigidbody>();
+            // With the host's hit impulse of 20, a struck fighter slides about 5 units before it slows below its speed
+            // and recovers: out from near the edge, back in play from near the centre.
+            p.Character.drag = 2.5f;
             p.Character.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ;
             var cap = ch.Add<CapsuleCollider>();
             cap.radius = 0.5f;

@@ -201,7 +201,7 @@ public class BotBehaviour : MonoBehaviour
             // flip target
             Vector3 targetDirection = fromPoint - toPoint;
             float addToTarget = MoveToDistance - distance;
-            toPoint = fromPoint - targetDirection.normalized * addToTarget;
+            toPoint = fromPoint + targetDirection.normalized * addToTarget;
 
             if (GameManager.Instance.Map.Arena.IsContain(toPoint))
             {

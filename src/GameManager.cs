@@ -44,6 +44,7 @@ public class GameManager : MonoBehaviour
     public List<Player> Players = new List<Player>();
 
     private bool isGameplayStarted;
+    private int knockedOutPlace;
 
     private void Awake()
     {
@@ -120,15 +121,11 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The place is the number of fighters still standing, one more when the player is out.
+    /// The place is the number of fighters still standing; a player who is out keeps the place it fell at.
     /// </summary>
     private void FinishMatch()
     {
-        int place = GetAliveLeft();
-        if (CurrentPlayer.IsKnockedOut)
-        {
-            place++;
-        }
+        int place = CurrentPlayer.IsKnockedOut ? knockedOutPlace : GetAliveLeft();
 
         Score.place = place;
         if (place == 1)
@@ -145,6 +142,12 @@ public class GameManager : MonoBehaviour
 
     private void HandleKnockedOut(Player player)
     {
+        // Once the match is over a knockout changes nothing.
+        if (State == GameState.MatchEnd || State == GameState.Finish)
+        {
+            return;
+        }
+
         if (player != CurrentPlayer && player.HitByPlayer == CurrentPlayer)
         {
             CurrentPlayerFrags++;
@@ -156,6 +159,12 @@ public class GameManager : MonoBehaviour
 
         if (player == CurrentPlayer)
         {
+            if (State != GameState.Gameplay)
+            {
+                return;
+            }
+
+            knockedOutPlace = GetAliveLeft() + 1;
             if (player.HitByPlayer != null)
             {
                 GameCamera.MoveTo(player.HitByPlayer);
@@ -212,6 +221,7 @@ public class GameManager : MonoBehaviour
 
         Map.ResetSpawns();
         Map.PlaceCurrentPlayer(CurrentPlayer);
+        CurrentPlayer.Name.gameObject.SetActive(true);
         GameCamera.MoveTo(CurrentPlayer);
         SetState(GameState.Gameplay);
     }

@@ -31,7 +31,7 @@ public class MatchTests : GameTest
         float d = Dist(it, Me);
         Run("wait 0.2");
         Assert.True(Dist(it, Me) < d - 0.5f);
-        Run("wait 0.2");
+        for (int i = 0; i < 20 && bot.CurrentTargetMode == BotBehaviour.TargetMode.MovingTo; i++) Run("wait 0.05");
         Assert.Equal(BotBehaviour.TargetMode.MovingFrom, bot.CurrentTargetMode);
 
         var from = Me.GetPosition();
@@ -40,26 +40,83 @@ public class MatchTests : GameTest
         Assert.True(step.x > 1 && Mathf.Abs(step.z) < 0.1f, step.ToString());
     }
 
+    /// <summary>Puts a fighter's body at (x, 0, z) on the arena.</summary>
+    static void Stand(Player p, float x, float z = 0) => p.Character.position = new Vector3(x, 0.5f, z);
+
+    /// <summary>Every orb a fighter has collected.</summary>
+    static int Orbs(Player p) => p.OrbsCollector.LevelUps.Take(p.OrbsCollector.CurrentLevel).Sum() + p.OrbsCollector.CurrentOrbsValue;
+
     [Fact]
-    public void HitStunsDropsAnOrbAndTheKnockoutPaysTheHitter()
+    public void AHitInTheMiddleStunsDropsAnOrbAndWearsOffAsTheFighterSlows()
     {
         Start();
         StartMatch();
         var f = Game.Players[1];
-        Assert.Null(Find("ScreenEffects/Hit"));
+        Stand(Me, -2);
+        Stand(f, 1);
         Run("hit 2");
         Assert.Same(Me, f.HitByPlayer);
+        Assert.True(f.Hand.IsBlocked);
+        Assert.NotNull(Find("StunEffect(Clone)"));
         Assert.NotNull(Find("ScreenEffects/Hit"));
         Assert.Same(Me, Object.FindObjectOfType<Orb>().Target);
+        Run("wait 1");
+        Assert.False(f.IsKnockedOut);
+        Assert.Null(f.HitByPlayer);
+        Assert.False(f.Hand.IsBlocked);
+        Assert.Null(Find("StunEffect(Clone)"));
+        var target = f.GetComponent<BotBehaviour>().Target;
+        float d = Dist(f, target);
         Run("wait 0.3");
+        Assert.True(Dist(f, target) < d - 0.5f);
+    }
+
+    [Fact]
+    public void AStunnedFighterStruckNearTheEdgeIsOutAndPaysTheHitter()
+    {
+        Start();
+        StartMatch();
+        var f = Game.Players[1];
+        Stand(Me, 3);
+        Stand(f, 5.5f);
+        Run("hit 2", "wait 0.5");
         Assert.True(f.IsKnockedOut);
         Assert.Equal(1, Game.CurrentPlayerFrags);
         Assert.Equal("1", Text("DeadText"));
         Assert.Equal("3", Text("AliveText"));
         Assert.NotNull(Find("ScreenEffects/KnockedOut"));
+        Assert.Equal("fighter 2 is out", Run("hit 2"));
         Run("wait 1");
         // the hit's orb and the 3 dispensed: 3 spent on level 1, 1 left
         Assert.Equal((1, 1), (Me.OrbsCollector.CurrentLevel, Me.OrbsCollector.CurrentOrbsValue));
+    }
+
+    [Fact]
+    public void ABotKnocksOutAnotherBotThenStunsAndKnocksOutThePlayer()
+    {
+        Start("IPhonePlayer");
+        StartMatch();
+        var (bot, other) = (Game.Players[1], Game.Players[2]);
+        Stand(bot, 3);
+        Stand(other, 5.5f);
+        int orbs = Orbs(bot);
+        Run("hit 3 2", "wait 1");
+        Assert.True(other.IsKnockedOut);
+        Assert.Equal(orbs + 4, Orbs(bot)); // the hit's orb and the 3 dispensed
+        Assert.Equal((0, 0), (Game.CurrentPlayerFrags, Game.Score.KnockOutNumber));
+        Assert.Null(Find("ScreenEffects/KnockedOut"));
+
+        Stand(bot, -3);
+        Stand(Me, -5.5f);
+        orbs = Orbs(bot);
+        Log.Clear();
+        Run("hit 1 2");
+        Assert.Same(bot, Me.HitByPlayer);
+        Assert.True(Logged("Haptic: ImpactHeavy"));
+        Run("wait 1");
+        Assert.Equal(State.Revive, Game.State);
+        Assert.Same(bot, Game.GameCamera.PlayerToFollow);
+        Assert.Equal(orbs + 4, Orbs(bot));
     }
 
     [Fact]
@@ -119,12 +176,16 @@ public class MatchTests : GameTest
             Run("tap ReviveButton");
             Assert.Equal(State.Gameplay, Game.State);
             Assert.False(Me.IsKnockedOut);
+            Assert.True(Me.Name.gameObject.activeSelf);
             Assert.True(Game.Map.Arena.IsContain(Me.GetPosition()));
             return;
         }
         Run(way == "skip" ? "wait 1.6" : "wait 5");
-        if (way == "skip")
+        if (way == "skip") // a bot out after the player leaves the player's place as it fell
         {
+            Stand(Game.Players[1], 50);
+            Run("wait 0.1");
+            Assert.True(Game.Players[1].IsKnockedOut);
             Assert.Equal(State.Revive, Game.State);
             Run("tap SkipButton");
         }
@@ -141,7 +202,7 @@ public class MatchTests : GameTest
             PlayerPrefs.SetString("last_match_places", "1,1");
         });
         StartMatch();
-        Run("hit 2", "wait 0.5", "hit 3", "wait 0.5", "hit 4", "wait 0.5");
+        Run("hit 2", "hit 2", "wait 1", "hit 3", "hit 3", "wait 1", "hit 4", "hit 4", "wait 1");
         Assert.Equal(State.Finish, Game.State);
         Assert.Equal("1", Text("PlaceText"));
         Assert.Equal("Place 1", Text("PlaceLine/TitleText"));
@@ -152,6 +213,10 @@ public class MatchTests : GameTest
         Assert.Equal(2, PlayerPrefs.GetInt("rank"));
         Assert.Equal(50 + 160 - 100, PlayerPrefs.GetInt("rank_score"));
         Assert.Equal("2", Text("LevelUpPopup/RankText"));
+        Me.SetDirection(Vector2.right); // rolling off after the win changes nothing
+        Run("wait 6");
+        Assert.True(Me.IsKnockedOut);
+        Assert.Equal(State.Finish, Game.State);
         int coins = Game.Coins.GetCurrentValue();
         Run("tap LevelUpPopup/ContinueButton");
         Assert.Equal(coins + Game.Coins.LevelUpReward, PlayerPrefs.GetInt("coins"));
@@ -208,6 +273,14 @@ public class MatchTests : GameTest
         Assert.Equal(BotBehaviour.TargetMode.MovingFrom, Put(Me, 3.5f));
         Assert.Equal(BotBehaviour.TargetMode.MovingTo, Put(Me, 6));
         Assert.True(bot.Direction.x > 0);
+
+        // Near the edge, a retreat point off the arena makes the bot drop its target instead of walking off.
+        float edge = 0;
+        while (Game.Map.Arena.IsContain(new Vector3(edge + 0.5f, 0, 0))) edge += 0.5f;
+        bot.GetComponent<Player>().Character.position = new Vector3(edge - 0.5f, 0.5f, 0);
+        Assert.Equal(BotBehaviour.TargetMode.MovingTo, Put(Me, -1.5f));
+        Assert.Null(bot.Target);
+        Assert.False(bot.GetComponent<Player>().IsKnockedOut);
     }
 
     [Fact]

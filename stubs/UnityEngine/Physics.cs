@@ -1,4 +1,4 @@
-// Stand-in for Unity's physics: Rigidbody (moves by its velocity each step, no solver), colliders, joints (settings only), Collision.
+// Stand-in for Unity's physics: Rigidbody (moves by its velocity each step, damped by its drag; no solver), colliders, joints (settings only), Collision.
 using System;
 
 namespace UnityEngine;
@@ -15,7 +15,7 @@ public enum RigidbodyConstraints
 public class Rigidbody : Component
 {
     Vector3 v, av;
-    [SerializeField] float m_Mass = 1;
+    [SerializeField] float m_Mass = 1, m_Drag;
     [SerializeField] bool m_IsKinematic, m_UseGravity = true;
     [SerializeField] RigidbodyConstraints m_Constraints;
     [SerializeField] RigidbodyInterpolation m_Interpolate;
@@ -23,6 +23,7 @@ public class Rigidbody : Component
     public Vector3 velocity { get => v; set => v = value; }
     public Vector3 angularVelocity { get => av; set => av = value; }
     public float mass { get => m_Mass; set => m_Mass = value; }
+    public float drag { get => m_Drag; set => m_Drag = value; }
     public bool isKinematic { get => m_IsKinematic; set => m_IsKinematic = value; }
     public bool useGravity { get => m_UseGravity; set => m_UseGravity = value; }
     public RigidbodyConstraints constraints { get => m_Constraints; set => m_Constraints = value; }
@@ -43,7 +44,8 @@ public class Rigidbody : Component
     public bool IsSleeping() => false;
     public void WakeUp() { }
 
-    // After each FixedUpdate pass: every non-kinematic body on an active object moves by velocity * dt (frozen axes excepted).
+    // After each FixedUpdate pass: every non-kinematic body on an active object has its velocity damped by its drag
+    // (linear: scaled by 1 - drag * dt, not below 0), then moves by velocity * dt (frozen axes excepted).
     internal static void Step(float dt)
     {
         var list = Engine.bodies;
@@ -51,6 +53,7 @@ public class Rigidbody : Component
         {
             var b = list[i];
             if (b.destroyed || b.m_IsKinematic || b.v == Vector3.zero || !b.go.activeInHierarchy) continue;
+            b.v *= Mathf.Max(0f, 1f - b.m_Drag * dt);
             var d = b.v * dt;
             var c = b.m_Constraints;
             if ((c & RigidbodyConstraints.FreezePositionX) != 0) d.x = 0;
