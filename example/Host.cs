@@ -12,6 +12,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
+using LordaDex.Screenshot;
 using Object = UnityEngine.Object;
 using UIToggle = UnityEngine.UI.Toggle;
 
@@ -25,7 +26,7 @@ namespace Example
     public static class Host
     {
         public const string Help = "commands: show | tap NAME | type NAME TEXT | toggle NAME | stick NAME X Y | release NAME | "
-            + "drag NAME DX | swipe PAGE | hit N [BY] | smash N | wait SECONDS | quit   (NAME: an object's name or the end of its path)";
+            + "drag NAME DX | swipe PAGE | hit N [BY] | smash N | screenshot W H | wait SECONDS | quit   (NAME: an object's name or the end of its path)";
 
         static bool registered;
         static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
@@ -33,7 +34,7 @@ namespace Example
         /// <summary>The progress file outside the checkout (its directory is created).</summary>
         public static string DefaultPrefsPath()
         {
-            string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "arena-game");
+            string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "arena-game");
             Directory.CreateDirectory(dir);
             return Path.Combine(dir, "PlayerPrefs.txt");
         }
@@ -56,8 +57,17 @@ namespace Example
             PlayerLoop.Frame(); // the loaded scene's Starts
         }
 
-        /// <summary>Runs one command line and returns what it prints.</summary>
+        /// <summary>Runs one command line and returns what it prints; after a command that loaded a scene, also the
+        /// frame in which the new scene's objects start.</summary>
         public static string Execute(string line)
+        {
+            var roots = SceneManager.GetActiveScene().GetRootGameObjects();
+            string output = Command(line);
+            if (roots.Length > 0 && roots[0] == null) PlayerLoop.Frame(); // destroyed by a scene load
+            return output;
+        }
+
+        static string Command(string line)
         {
             line = (line ?? "").Trim();
             if (line.Length == 0) return "";
@@ -82,6 +92,7 @@ namespace Example
                     case "swipe": return Swipe((int)Num(arg(1)));
                     case "hit": return Hit((int)Num(arg(1)), w.Length > 2 ? (int)Num(w[2]) : 1);
                     case "smash": return Smash((int)Num(arg(1)));
+                    case "screenshot": return Screenshot((int)Num(arg(1)), (int)Num(arg(2)));
                     default: return "unknown command '" + w[0] + "' (help lists them)";
                 }
             }
@@ -232,6 +243,13 @@ namespace Example
             var snap = parent != null ? parent.GetComponentInParent<HorizontalScrollSnap>() : null;
             if (snap != null && snap.ContentTransform == parent)
                 for (int i = 0; i < parent.childCount; i++) if (parent.GetChild(i) == go.transform) parts.Add("(page " + i + ")");
+            var rotator = go.GetComponent<CustomizationRotator>();
+            if (rotator != null && rotator.Target != null) parts.Add("heading " + F(rotator.Target.eulerAngles.y));
+            if (go.GetComponent<PinToSafeArea>() != null)
+            {
+                var rt = go.GetComponent<RectTransform>();
+                parts.Add("anchors (" + F(rt.anchorMin.x) + ", " + F(rt.anchorMin.y) + ")-(" + F(rt.anchorMax.x) + ", " + F(rt.anchorMax.y) + ")");
+            }
             var stick = go.GetComponent<Joystick>();
             if (stick != null) parts.Add("stick (" + F(stick.Horizontal) + ", " + F(stick.Vertical) + ")");
             if (go.GetComponent<Player3DExample>() != null || go.GetComponent<Player2DExample>() != null)
@@ -251,9 +269,17 @@ namespace Example
             if (go == null) return "no active " + name;
             T c = children ? go.GetComponentInChildren<T>() : go.GetComponent<T>();
             if (c == null) return name + " has no " + what;
-            string message = act(c);
+            string message = null;
+            Safely(() => message = act(c));
             if (message == null) PlayerLoop.Frame();
             return message ?? "";
+        }
+
+        // As Unity's event system does, an exception thrown by the game's handler is logged and the game goes on.
+        static void Safely(Action input)
+        {
+            try { input(); }
+            catch (Exception e) { Debug.LogException(e); }
         }
 
         static PointerEventData Pointer(Vector2 position, Vector2 delta)
@@ -313,7 +339,7 @@ namespace Example
         {
             var scroll = Object.FindObjectOfType<HorizontalScrollSnap>();
             if (scroll == null) return "no active HorizontalScrollSnap";
-            scroll.GoToScreen(page);
+            Safely(() => scroll.GoToScreen(page));
             PlayerLoop.Frame();
             return "";
         }
@@ -388,6 +414,15 @@ namespace Example
             prop.gameObject.SendMessage("OnCollisionEnter", Contact(club.GetComponent<Collider>(), club, prop.transform.position, dir));
             PlayerLoop.Frame();
             return "";
+        }
+
+        /// <summary>The screenshot tool captures a W x H image; returns the size of the image its listeners end with.</summary>
+        public static string Screenshot(int width, int height)
+        {
+            Texture2D image = null;
+            Safely(() => image = ScreenshotTaker.Capture(width, height).m_Texture);
+            PlayerLoop.Frame();
+            return image != null ? image.width + "x" + image.height : "";
         }
 
         public static string Wait(float seconds)

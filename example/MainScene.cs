@@ -106,7 +106,7 @@ namespace Example
             restore.productId = "remove_ads";
             restore.buttonType = IAPButton.ButtonType.Restore;
             restore.Add<RestorePurchasesButton>();
-            var removeAds = Btn("RemoveAdsButton", sm.Settings, "Remove ads", 0, -150);
+            var removeAds = Btn("RemoveAdsButton", ss, "Remove ads", -450, 950, 200, 100); // where every platform reaches it
             removeAds.Add<IAPButton>().productId = "remove_ads";
             removeAds.Add<DisableAdsButton>();
             var share = Btn("ShareButton", ss, "Share", 450, -1100, 200, 100).Add<ShareButton>();
@@ -161,6 +161,7 @@ namespace Example
             c.PagePrefab = pagePrefab;
             c.OverlapWidth = 50;
             c.PaginatorParent = Ui("Paginator", cs, 600, 50, 0, -650).Add<HorizontalLayoutGroup>();
+            c.Scroll.Pagination = c.PaginatorParent.gameObject;
             c.PaginationPrefab = togglePrefab;
             c.BuyButton = Btn("BuyButton", cs, "Unlock random", -250, -850, 450, 160);
             c.PriceText = Txt("PriceText", c.BuyButton, "", 0, -50, 200, 50);
@@ -170,7 +171,7 @@ namespace Example
             c.AddCoinsText = Txt("AddCoinsText", c.AddCoinsButton, "", 0, -50, 200, 50);
             c.FlyFreeCoins = Fly("FlyFreeCoins", cs, 250, -850, c.AnimatedCoins.Rt());
             var rotator = Ui("PreviewRotator", cs, 500, 300, 0, -1050).Add<CustomizationRotator>();
-            rotator.Target = Go("PreviewModel", rotator.transform).transform;
+            rotator.Target = player.RotationParent; // the model that wears the equipped skins
 
             // Countdown
             var ts = Scr("TutorialScreen", ct);

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using LordaDex.Screenshot;
 using UnityEngine;
@@ -41,12 +42,10 @@ public class PlatformTests : GameTest
 
     [Theory]
     [InlineData("IPhonePlayer")]
-    [InlineData("LinuxEditor")]
+    [InlineData("Android")]
     public void AdRemovalFailsUnpaidAndCompletedPurchaseDisablesAds(string platform)
     {
         Start(platform);
-        Run("tap SettingsButton");
-        Assert.Equal(platform == "IPhonePlayer", Find("RestoreButton") != null);
         Run("tap RemoveAdsButton");
         Assert.True(Logged("Purchase failed: remove_ads"));
         Assert.False(Game.SaveManager.GetDisabledAds());
@@ -59,6 +58,8 @@ public class PlatformTests : GameTest
         GameGlobal.Instance.ShowFullscreenAdAfterMatch(() => back = true);
         Assert.True(back);
         Assert.False(Logged("IronSource: interstitial"));
+        Run("tap SettingsButton");
+        Assert.Equal(platform == "IPhonePlayer", Find("RestoreButton") != null);
     }
 
     [Theory]
@@ -126,6 +127,7 @@ public class PlatformTests : GameTest
     public void ScreenshotTurnsQuarterCounterClockwise()
     {
         Start();
+        Assert.Equal("1920x1080", Run("screenshot 1080 1920"));
         int w = 3, h = 2;
         var src = new Texture2D(w, h);
         for (int x = 0; x < w; x++) for (int y = 0; y < h; y++) src.SetPixel(x, y, new Color(x, y, 0));
@@ -159,27 +161,28 @@ public class PlatformTests : GameTest
     public void PreviewRotatorTurnsModelAgainstDrag()
     {
         Start();
+        var model = Me.RotationParent;
+        float heading = model.eulerAngles.y;
         Run("tap CustomizationButton", "drag PreviewRotator 30");
-        Assert.True(Vector3.Angle(Quaternion.Euler(0, -30, 0) * Vector3.forward, Find("PreviewModel").transform.forward) < 0.01f);
+        float turned = (heading + 330) % 360;
+        Assert.Equal(turned, model.eulerAngles.y, 2);
+        Assert.Contains("PreviewRotator heading " + Math.Round(turned), Run("show"));
     }
 
     [Fact]
     public void SafeAreaPinFollowAndFaceCamera()
     {
-        Start();
-        var full = Screen.safeArea;
-        var safe = new Rect(0, 100, 1125, 2236);
-        var button = Find("CustomizationButton").transform;
-        button.position += new Vector3(50, 20, 0);
-        try
-        {
-            Screen.safeArea = safe;
-            Run("wait 0.05");
-        }
-        finally { Screen.safeArea = full; }
+        Start("IPhonePlayer");
+        var safe = Screen.safeArea;
+        Assert.True(safe.yMin > 0 && safe.yMax < Screen.height); // a notched phone's
         var pin = Find<RectTransform>("SafeArea");
         Assert.Equal(new Vector2(safe.xMin / Screen.width, safe.yMin / Screen.height), pin.anchorMin);
         Assert.Equal(new Vector2(safe.xMax / Screen.width, safe.yMax / Screen.height), pin.anchorMax);
+        Assert.Contains("SafeArea anchors (0, 0.04)-(1, 0.95)", Run("show"));
+
+        var button = Find("CustomizationButton").transform;
+        button.position += new Vector3(50, 20, 0);
+        Run("wait 0.05");
 
         Assert.True(Vector3.Distance(button.position, Find("NewCustomsMark").transform.position) < 0.01f);
 

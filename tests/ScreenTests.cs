@@ -99,7 +99,7 @@ public class ScreenTests : GameTest
     [Fact]
     public void VibrationToggleSavesStopsHapticsAndIsAppliedOnNextStart()
     {
-        Start();
+        Start("IPhonePlayer");
         Run("tap SettingsButton");
         Assert.True(On("Settings"));
         Run("tap CheatsButton");
@@ -110,7 +110,7 @@ public class ScreenTests : GameTest
         Log.Clear();
         Spin();
         Assert.False(Logged("Haptic:"));
-        Start();
+        Start("IPhonePlayer");
         Assert.Contains("VibrationToggle \"No vibration\" [on]", Run("tap SettingsButton", "show"));
         Run("tap CheatsButton");
         Spin();

@@ -19,7 +19,7 @@ public class AdjustLinkSender
     }
 }
 
-/// <summary>iOS haptics: supported only on IPhonePlayer; Trigger logs the feedback type.</summary>
+/// <summary>iOS haptics: supported only on IPhonePlayer, where Trigger logs the feedback type; elsewhere it does nothing.</summary>
 public class iOSHapticFeedback
 {
     public enum iOSFeedbackType { SelectionChange, ImpactLight, ImpactMedium, ImpactHeavy, Success, Warning, Failure, None }
@@ -38,6 +38,7 @@ public class iOSHapticFeedback
 
     public void Trigger(iOSFeedbackType feedbackType)
     {
+        if (!IsSupported()) return;
         Debug.Log("Haptic: " + feedbackType);
     }
 }

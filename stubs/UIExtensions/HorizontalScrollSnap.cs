@@ -1,5 +1,5 @@
 // Stand-in for Unity UI Extensions (UnityEngine.UI.Extensions): HorizontalScrollSnap, a paged horizontal
-// scroll whose pages are the children of its content, and the RectTransform.GetParentCanvas() extension.
+// scroll whose pages are the children of its content, with a pagination of toggles, and the RectTransform.GetParentCanvas() extension.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -15,6 +15,8 @@ namespace UnityEngine.UI.Extensions
         [Tooltip("Holds the pages; this object's own transform when empty")]
         public RectTransform Content;
         public int StartingScreen;
+        [Tooltip("Holds a toggle a page; the current page's is on")]
+        public GameObject Pagination;
         [SerializeField] float _pageStep = 1f;
         public SelectionChangeStartEvent OnSelectionChangeStartEvent = new SelectionChangeStartEvent();
         public SelectionChangeEndEvent OnSelectionChangeEndEvent = new SelectionChangeEndEvent();
@@ -34,6 +36,12 @@ namespace UnityEngine.UI.Extensions
         public Transform ContentTransform { get { return Content != null ? (Transform)Content : transform; } }
 
         public int ChildCount { get { return ContentTransform.childCount; } }
+
+        // Pages and their toggles may have been added while the scroll was hidden.
+        void OnEnable()
+        {
+            Layout();
+        }
 
         void Start()
         {
@@ -87,6 +95,12 @@ namespace UnityEngine.UI.Extensions
                 if (page == null) continue;
                 float step = width > 0 ? width * _pageStep : page.sizeDelta.x;
                 page.anchoredPosition = new Vector2((i - currentPage) * step, page.anchoredPosition.y);
+            }
+            if (Pagination == null) return;
+            for (int i = 0; i < Pagination.transform.childCount; i++)
+            {
+                Toggle toggle = Pagination.transform.GetChild(i).GetComponent<Toggle>();
+                if (toggle != null) toggle.isOn = i == currentPage;
             }
         }
     }

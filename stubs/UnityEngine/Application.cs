@@ -17,8 +17,8 @@ public static class Application
 
 public static class Screen
 {
-    static Rect? safe;
     public static int width { get; set; } = 1125;
     public static int height { get; set; } = 2436;
-    public static Rect safeArea { get => safe ?? new Rect(0, 0, width, height); set => safe = value; }
+    // On IPhonePlayer a notched phone's: inset 132 pixels at the top and 102 at the bottom; elsewhere the whole screen.
+    public static Rect safeArea => Application.platform == RuntimePlatform.IPhonePlayer ? new Rect(0, 102, width, height - 234) : new Rect(0, 0, width, height);
 }
