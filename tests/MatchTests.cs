@@ -69,6 +69,13 @@ public class MatchTests : GameTest
         float d = Dist(f, target);
         Run("wait 0.3");
         Assert.True(Dist(f, target) < d - 0.5f);
+
+        // Out once the stun has worn off: no frag, and only the hit's orb for the former hitter.
+        Stand(f, 50);
+        Run("wait 1");
+        Assert.True(f.IsKnockedOut);
+        Assert.Equal(0, Game.CurrentPlayerFrags);
+        Assert.Equal(1, Orbs(Me));
     }
 
     [Fact]
