@@ -40,8 +40,8 @@ public class MatchTests : GameTest
         Assert.True(step.x > 1 && Mathf.Abs(step.z) < 0.1f, step.ToString());
     }
 
-    /// <summary>Puts a fighter's body at (x, 0, z) on the arena.</summary>
-    static void Stand(Player p, float x, float z = 0) => p.Character.position = new Vector3(x, 0.5f, z);
+    /// <summary>Puts a fighter's body at x on the arena's X axis.</summary>
+    static void Stand(Player p, float x) => p.Character.position = new Vector3(x, 0.5f, 0);
 
     /// <summary>Every orb a fighter has collected.</summary>
     static int Orbs(Player p) => p.OrbsCollector.LevelUps.Take(p.OrbsCollector.CurrentLevel).Sum() + p.OrbsCollector.CurrentOrbsValue;
@@ -261,7 +261,7 @@ public class MatchTests : GameTest
             Run("wait 0.04");
             return bot.CurrentTargetMode;
         }
-        bot.GetComponent<Player>().Character.position = new Vector3(0, 0.5f, 0);
+        Stand(bot.GetComponent<Player>(), 0);
         Put(far, -6);
         Put(Me, 3);
         bot.Target = null;
@@ -284,7 +284,7 @@ public class MatchTests : GameTest
         // Near the edge, a retreat point off the arena makes the bot drop its target instead of walking off.
         float edge = 0;
         while (Game.Map.Arena.IsContain(new Vector3(edge + 0.5f, 0, 0))) edge += 0.5f;
-        bot.GetComponent<Player>().Character.position = new Vector3(edge - 0.5f, 0.5f, 0);
+        Stand(bot.GetComponent<Player>(), edge - 0.5f);
         Assert.Equal(BotBehaviour.TargetMode.MovingTo, Put(Me, -1.5f));
         Assert.Null(bot.Target);
         Assert.False(bot.GetComponent<Player>().IsKnockedOut);
