@@ -54,7 +54,7 @@ public class GameCanvas : MonoBehaviour
         if(isRevive) ReviveScreen.Show();
 
         bool isWin = currentState == GameManager.GameState.Finish;
-        this.WinScreen.gameObject.SetActive(false);
+        this.WinScreen.gameObject.SetActive(isWin);
         if(isWin) WinScreen.Show();
         
         GameHUD.gameObject.SetActive(currentState == GameManager.GameState.Gameplay);

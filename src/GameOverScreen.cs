@@ -24,8 +24,6 @@ public class GameOverScreen : MonoBehaviour
 
     public void Show()
     {
-        gameObject.SetActive(true);
-
         var score = GameManager.Instance.Score;
         var save = GameManager.Instance.SaveManager;
 

@@ -390,6 +390,7 @@ public class Player : MonoBehaviour {
         Hand.Force *= modificator.HandRotationForceScale;
 
         CurrentLevel = modificator.StartLevel;
+        OrbsCollector.CurrentLevel = CurrentLevel;
         UpdateCurrentLevel(false);
 
         OrbsCollector.ApplyModificator(modificator.LevelUpScale);

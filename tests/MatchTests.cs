@@ -211,6 +211,7 @@ public class MatchTests : GameTest
         StartMatch();
         Run("hit 2", "hit 2", "wait 1", "hit 3", "hit 3", "wait 1", "hit 4", "hit 4", "wait 1");
         Assert.Equal(State.Finish, Game.State);
+        Assert.NotNull(Find("WinScreen"));
         Assert.Equal("1", Text("PlaceText"));
         Assert.Equal("Place 1", Text("PlaceLine/TitleText"));
         Assert.Equal("Knockouts x3", Text("KnockOutsLine/TitleText"));
@@ -338,5 +339,15 @@ public class MatchTests : GameTest
         Assert.Equal(Me.LevelCameraScale.Last(), Me.GetCameraScale());
         Run("wait 1");
         Assert.Equal(Me.LevelCharacterScale.Last(), Me.Character.transform.localScale.x, 3);
+    }
+
+    [Fact]
+    public void AClubWithAStartLevelStartsTheOrbCountAtThatLevel()
+    {
+        Start(prefs: () => PlayerPrefs.SetString("equipped_club", "club_3"));
+        var oc = Me.OrbsCollector;
+        Assert.Equal((1, 1, 8), (Me.CurrentLevel, oc.CurrentLevel, oc.TargetOrbsValue));
+        oc.Gain(8);
+        Assert.Equal(2, Me.CurrentLevel);
     }
 }
