@@ -73,6 +73,7 @@ public class CoinsComponent : MonoBehaviour
         if (ProgressSource.progress01 == 1f)
         {
             fromCoins = targetCoins;
+            targetCoins = 0;
             ProgressSource = null;
             UpdateValueText();
         }

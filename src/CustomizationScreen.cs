@@ -259,6 +259,7 @@ public class CustomizationScreen : MonoBehaviour
 
         PaginatorParent.gameObject.SetActive(true);
         Scroll.gameObject.SetActive(true);
+        Scroll.GoToScreen(startPage);
 
         yield return null;
 

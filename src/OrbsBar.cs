@@ -77,6 +77,8 @@ public class OrbsBar : MonoBehaviour
             yield return null;
         }
 
+        SetBarValue(toX);
+
         if (toX == 1f)
         {
             SetBarValue(0);

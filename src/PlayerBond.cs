@@ -23,9 +23,9 @@ public class PlayerBond : MonoBehaviour {
         var position = From.position;
         var target = To.position;
         for(int i = 0; i < SegmentNumber; ++i) {
-            // Spreads segments evenly from From to To with both ends included. SegmentNumber of 1
-            // divides by zero.
-            segments[i].transform.position = Vector3.Lerp(position, target, (float)i / (SegmentNumber - 1));
+            // Spreads segments evenly from From to To with both ends included. A single segment sits
+            // at From.
+            segments[i].transform.position = Vector3.Lerp(position, target, (float)i / Mathf.Max(1, SegmentNumber - 1));
         }
     }
 }
