@@ -19,8 +19,8 @@ public class CustomGravity : MonoBehaviour
     }
 
     void FixedUpdate() {
-        // The factor of fixedDeltaTime times 60 matches the base strength at a 60 Hz physics step.
-        Vector3 gravity = globalGravity * gravityScale * Vector3.up * (Time.fixedDeltaTime * 60);
+        // ForceMode.Acceleration already scales by the physics step, so the strength is the same at any rate.
+        Vector3 gravity = globalGravity * gravityScale * Vector3.up;
         m_rb.AddForce(gravity, ForceMode.Acceleration);  
     }
 }
