@@ -127,15 +127,15 @@ public class BotBehaviour : MonoBehaviour
         Gizmos.color = Color.magenta;
 
         Vector3 previousCorner = Vector3.zero;
-        Vector3 angle = Vector3.zero;
+        Vector3 corner = Vector3.zero;
         for (int i = 0; i < path.corners.Length; i++)
         {
-            angle = path.corners[i];
+            corner = path.corners[i];
             if (i > 0)
             {
-                Gizmos.DrawLine(previousCorner, angle);
+                Gizmos.DrawLine(previousCorner, corner);
             }
-            previousCorner = angle;
+            previousCorner = corner;
         }
     }
 

@@ -45,9 +45,9 @@ public class Cheats : MonoBehaviour
         }
     }
 
-    private void RepeatMod(bool arg0)
+    private void RepeatMod(bool isOn)
     {
-        IsRepeat = arg0;
+        IsRepeat = isOn;
 
     }
 

@@ -17,10 +17,10 @@ public class ClubPhysics : MonoBehaviour
             Destroy(Skin.gameObject);
         }
 
-        GameObject skinInstace = Instantiate(prefab, AttachPoint.position, AttachPoint.rotation, transform);
-        Skin = skinInstace.GetComponent<ClubSkin>();
+        GameObject skinInstance = Instantiate(prefab, AttachPoint.position, AttachPoint.rotation, transform);
+        Skin = skinInstance.GetComponent<ClubSkin>();
         Skin.scaleSource = transform;
-        skinInstace.GetComponent<FixedJoint>().connectedBody = GetComponent<Rigidbody>();
+        skinInstance.GetComponent<FixedJoint>().connectedBody = GetComponent<Rigidbody>();
         ApplySkinCollider();
     }
 

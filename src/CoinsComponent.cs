@@ -28,10 +28,9 @@ public class CoinsComponent : MonoBehaviour
 
     public static void UpdateAll()
     {
-        var allOffers = FindObjectsOfType<CoinsComponent>();
-        foreach(var offer in allOffers)
+        foreach(var coinsComponent in FindObjectsOfType<CoinsComponent>())
         {
-            offer.UpdateValueText();
+            coinsComponent.UpdateValueText();
         }
     }
 

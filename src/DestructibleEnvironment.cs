@@ -34,13 +34,13 @@ public class DestructibleEnvironment : MonoBehaviour
             }
 
             // The player may be null if the destructor has no Player parent.
-            var p_Player = other.gameObject.GetComponentInParent<Player>();
+            var player = other.gameObject.GetComponentInParent<Player>();
 
-            FindObjectOfType<GameManager>().OnEnvironmentObjectDestructed(p_Player);
+            FindObjectOfType<GameManager>().OnEnvironmentObjectDestructed(player);
 
             if (Orbs != null)
             {
-                Orbs.Dispense(p_Player);
+                Orbs.Dispense(player);
             }
             else
             {

@@ -57,7 +57,7 @@ public class PlayerOneDirection : MonoBehaviour {
         ToPlayer.onKnockedOut.AddListener(SelfDestroy);
     }
 
-    void SelfDestroy(Player arg0) {
+    void SelfDestroy(Player knockedOutPlayer) {
         ToPlayer.onKnockedOut.RemoveListener(SelfDestroy);
         FromPlayer = null;
         ToPlayer = null;

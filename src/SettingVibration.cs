@@ -23,11 +23,11 @@ public class SettingVibration : MonoBehaviour
         toggle.onValueChanged.AddListener(ToggleVibration);
     }
 
-    void ToggleVibration(bool arg0)
+    void ToggleVibration(bool isOn)
     {
         var saveManager = GameManager.Instance.SaveManager;
         // A checked toggle means vibration is disabled.
-        var enabled = !arg0;
+        var enabled = !isOn;
         saveManager.SetSettingVibration(enabled);
         GameManager.Instance.Vibration.UpdateSetting(enabled);
     }
