@@ -268,7 +268,7 @@ public class CustomizationScreen : MonoBehaviour
 
     private void CreateScrollPage(ShopItem[] items, int price, string title = "")
     {
-        var page = Instantiate(PagePrefab) as ShopPage;
+        var page = Instantiate(PagePrefab);
         page.SetItems(items);
         page.Price = price;
         page.SetHeaderText(title);
@@ -277,7 +277,7 @@ public class CustomizationScreen : MonoBehaviour
 
         page.PrepareForScroll();
 
-        Toggle toggle = Instantiate(PaginationPrefab, PaginatorParent.transform);
+        Instantiate(PaginationPrefab, PaginatorParent.transform);
         
 
         pages.Add(page);

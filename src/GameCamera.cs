@@ -42,8 +42,7 @@ public class GameCamera : MonoBehaviour
         if (PlayerToFollow == null)
             return;
 
-        float s = PlayerToFollow.GetCameraScale();
-        ChangeOffsetScale(s, GrowTime);
+        ChangeOffsetScale(PlayerToFollow.GetCameraScale(), GrowTime);
     }
 
     private void LateUpdate()
@@ -78,8 +77,7 @@ public class GameCamera : MonoBehaviour
     public void SetZoomed()
     {
         isZoomed = true;
-        Vector3 startPos = this.ZoomedTransform.position;
-        transform.position = startPos;
+        transform.position = this.ZoomedTransform.position;
         transform.rotation = this.ZoomedTransform.rotation;
     }
 

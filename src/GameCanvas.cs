@@ -41,7 +41,7 @@ public class GameCanvas : MonoBehaviour
         if(isMaps) MapsScreen.Show();
 
         bool isCustomization = currentState == GameManager.GameState.Customization;
-        this.CustomizationScreen.gameObject.SetActive(currentState == GameManager.GameState.Customization);
+        this.CustomizationScreen.gameObject.SetActive(isCustomization);
         if(isCustomization) CustomizationScreen.Show();
         
         // The Prepare state shows the tutorial screen.

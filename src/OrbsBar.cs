@@ -37,7 +37,7 @@ public class OrbsBar : MonoBehaviour
 
     private void UpdateBars()
     {
-        float targetValue = (float)Target.CurrentOrbsValue / (float)Target.TargetOrbsValue;
+        float targetValue = (float)Target.CurrentOrbsValue / Target.TargetOrbsValue;
         targetValue = Mathf.Clamp01(targetValue);
 
         if (BarAnimation != null)

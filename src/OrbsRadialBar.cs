@@ -22,7 +22,7 @@ public class OrbsRadialBar : MonoBehaviour
     private void UpdateBars()
     {
         // At the last level the target is int.MaxValue, so the fill stays near zero.
-        float targetValue = (float)Target.CurrentOrbsValue / (float)Target.TargetOrbsValue;
+        float targetValue = (float)Target.CurrentOrbsValue / Target.TargetOrbsValue;
         targetValue = Mathf.Clamp01(targetValue);
 
         SetBarValue(targetValue);

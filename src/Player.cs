@@ -236,8 +236,7 @@ public class Player : MonoBehaviour {
     /// </summary>
     void UpdateVelocity() {
         if(HitByPlayer != null) {
-            float tr = CurrentSpeed;
-            if(Character.velocity.magnitude < tr) {
+            if(Character.velocity.magnitude < CurrentSpeed) {
                 SetHit(null);
             }
             return;
