@@ -57,7 +57,7 @@ public class CustomizationScreen : MonoBehaviour
     {
         // The button is disabled at once to stop repeated ad requests. It is enabled again only if
         // the ad was not finished.
-        GameGlobal.Instance.ShowRewardedAd("100с_bonus_shop", HandleFreeCoinsRewarded);
+        GameGlobal.Instance.ShowRewardedAd(GameGlobal.REWARD_PLACEMENT_100C_BONUS_SHOP, HandleFreeCoinsRewarded);
         UIHelper.Instance.SetButtonInteraction(AddCoinsButton, false);
     }
 
@@ -122,7 +122,7 @@ public class CustomizationScreen : MonoBehaviour
     private void Update()
     {
         bool wasActiveLastFrame = AddCoinsButton.interactable;
-        bool active = !isBuyingInProgress && GameGlobal.Instance.IsRewardAvailable("100с_bonus_shop");
+        bool active = !isBuyingInProgress && GameGlobal.Instance.IsRewardAvailable(GameGlobal.REWARD_PLACEMENT_100C_BONUS_SHOP);
         UIHelper.Instance.SetButtonInteraction(AddCoinsButton, active);
 
         if (!wasActiveLastFrame && active)

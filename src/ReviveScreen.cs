@@ -60,7 +60,7 @@ public class ReviveScreen : MonoBehaviour {
         // The timer is stopped before the ad so expiry cannot end the match while the ad is
         // showing.
         IsTimerActive = false;
-        GameGlobal.Instance.ShowRewardedAd("Revive", GameManager.Instance.Revive);
+        GameGlobal.Instance.ShowRewardedAd(GameGlobal.REWARD_PLACEMENT_REVIVE, GameManager.Instance.Revive);
     }
 
     void Continue() {

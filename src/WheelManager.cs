@@ -71,7 +71,7 @@ public class WheelManager : MonoBehaviour
 
     private void AddSpinAfterReward()
     {
-        GameGlobal.Instance.ShowRewardedAd("Spin_again", SpinAgainRewarded);
+        GameGlobal.Instance.ShowRewardedAd(GameGlobal.REWARD_PLACEMENT_SPIN_AGAIN, SpinAgainRewarded);
     }
 
     private void SpinAgainRewarded(bool finished)
